@@ -63,10 +63,9 @@ namespace WellaBex.Web.Weibo.Sina
             string suffix = string.Empty;
             foreach (string restParam in restParams)
             {
-                // Each path value is encoded twice, so a % produced by the first pass becomes %25
-                // in the second. The value is written after "/:"; for example, the value 123 gives
-                // the suffix "/:123".
-                suffix += @"/:" + UrlEncode(UrlEncode(restParam));
+                // Each path value is encoded once and written after "/"; for example, the value 123
+                // gives the suffix "/123".
+                suffix += @"/" + UrlEncode(restParam);
             }
             // The format extension goes after all path values. A ResponseType other than Xml or
             // Json leaves the URL with no extension.
@@ -156,21 +155,21 @@ namespace WellaBex.Web.Weibo.Sina
         public string GetBase62Mid(long mid)
         {
             // Converts a numeric mid to the short form used in message links, working on 7-digit
-            // decimal chunks from the left. The padding always adds 1 to 7 zeros. A 16-digit mid
-            // gets 5 (16 % 7 = 2, 7 − 2 = 5), giving 21 digits and three chunks. A 14-digit mid
-            // gets 7, giving a leading all-zero chunk.
+            // decimal chunks cut from the right. The padding adds 0 to 6 zeros: a 16-digit mid gets
+            // 5, giving 21 digits and three chunks; a 14-digit mid gets none.
             string strMid = mid.ToString();
             //不足位数前面补'0'
-            strMid = strMid.PadLeft(strMid.Length + (7 - strMid.Length % 7), '0');
+            strMid = strMid.PadLeft((strMid.Length + 6) / 7 * 7, '0');
             Base62Encoder encoder = new Base62Encoder();
             string base62String = string.Empty;
             //基于7位一截断进行转换，基于7位的原因是2的41次方大于10的12次方
             for (int i = 0; i * 7 < strMid.Length; i++)
             {
                 // A 7-digit chunk is at most 9,999,999, which is below 62^4 = 14,776,336. So each
-                // chunk needs at most four base-62 characters, the same chunk width that
-                // GetLongMid reads back.
-                base62String += encoder.ToBase62String(long.Parse(strMid.Substring(i * 7, 7)));
+                // chunk needs at most four base-62 characters; every chunk after the first is
+                // padded to exactly four, the chunk width that GetLongMid reads back.
+                string chunk = encoder.ToBase62String(long.Parse(strMid.Substring(i * 7, 7)));
+                base62String += i == 0 ? chunk : chunk.PadLeft(4, '0');
             }
             return base62String;
         }
@@ -180,20 +179,22 @@ namespace WellaBex.Web.Weibo.Sina
         /// </summary>
         public long GetLongMid(string base62Mid)
         {
-            // Reverses GetBase62Mid. It cuts the short form into 4-character chunks from the left,
-            // decodes each one and joins the decimal results as text.
+            // Reverses GetBase62Mid. It cuts the short form into 4-character chunks from the right,
+            // decodes each one and joins the decimal results as text, every chunk after the first
+            // as exactly seven digits.
             WellaBex.Checker.Parameter(!string.IsNullOrWhiteSpace(base62Mid), "base62 mid string can not be empty or null");
             //不足位数前面补'*'
-            base62Mid = base62Mid.PadLeft(base62Mid.Length + (4 - base62Mid.Length % 4), '*');
-            // The padding always adds 1 to 4 '*' characters. A 9-character string gets 3 (9 % 4 =
-            // 1, 4 − 1 = 3), giving 12 characters and three chunks.
+            base62Mid = base62Mid.PadLeft((base62Mid.Length + 3) / 4 * 4, '*');
+            // The padding adds 0 to 3 '*' characters. A 9-character string gets 3 (9 % 4 = 1,
+            // 4 − 1 = 3), giving 12 characters and three chunks.
             Base62Encoder encoder = new Base62Encoder();
             string strMid = string.Empty;
             for (int i = 0; i * 4 < base62Mid.Length; i++)
             {
                 // The '*' fill is stripped before decoding, so only the first chunk can hold fewer
                 // than four real characters.
-                strMid += encoder.FromBase62String(base62Mid.Substring(i * 4, 4).TrimStart('*')).ToString();
+                string chunk = encoder.FromBase62String(base62Mid.Substring(i * 4, 4).TrimStart('*')).ToString();
+                strMid += i == 0 ? chunk : chunk.PadLeft(7, '0');
             }
             // Throws OverflowException when the joined digits exceed the range of long, that is
             // more than 19 digits or above 9,223,372,036,854,775,807.
@@ -253,7 +254,7 @@ namespace WellaBex.Web.Weibo.Sina
         /// <param name="max_id">	若指定此参数，则返回ID小于或等于max_id的评论，默认为0。</param>
         /// <param name="count">单页返回的记录条数，默认为50。</param>
         /// <param name="page">返回结果的页码，默认为1。</param>
-        public ResponseObj Statuses_Comments_Timeline(long? since_id, long? max_id, int? count, int? page)
+        public ResponseObj Statuses_Comments_Timeline(long? since_id = null, long? max_id = null, int? count = null, int? page = null)
         {
             string requestUrl = CreateRequestUrl(WellaBex.Web.Weibo.Sina.Properties.Resources.url_statuses_comments_timeline);
             // A null argument leaves its parameter out of the query entirely, so the server
@@ -273,7 +274,7 @@ namespace WellaBex.Web.Weibo.Sina
         /// <param name="max_id">	若指定此参数，则返回ID小于或等于max_id的评论，默认为0。</param>
         /// <param name="count">单页返回的记录条数，默认为50。</param>
         /// <param name="page">返回结果的页码，默认为1。</param>
-        public ResponseObj Statuses_Comments_By_Me(long? since_id, long? max_id, int? count, int? page)
+        public ResponseObj Statuses_Comments_By_Me(long? since_id, long? max_id, int? count, int? page = null)
         {
             string requestUrl = CreateRequestUrl(WellaBex.Web.Weibo.Sina.Properties.Resources.url_statuses_comments_by_me);
             if (since_id != null) requestUrl = AppendQuery(requestUrl, "since_id", since_id.Value.ToString());
@@ -292,7 +293,7 @@ namespace WellaBex.Web.Weibo.Sina
         /// <param name="max_id">	若指定此参数，则返回ID小于或等于max_id的评论，默认为0。</param>
         /// <param name="count">单页返回的记录条数，默认为50。</param>
         /// <param name="page">返回结果的页码，默认为1。</param>
-        public ResponseObj Statuses_Comments_To_Me(long? since_id, long? max_id, int? count, int? page)
+        public ResponseObj Statuses_Comments_To_Me(long? since_id = null, long? max_id = null, int? count = null, int? page = null)
         {
             string requestUrl = CreateRequestUrl(WellaBex.Web.Weibo.Sina.Properties.Resources.url_statuses_comments_to_me);
             if (since_id != null) requestUrl = AppendQuery(requestUrl, "since_id", since_id.Value.ToString());
@@ -314,7 +315,7 @@ namespace WellaBex.Web.Weibo.Sina
         /// <param name="max_id">	若指定此参数，则返回ID小于或等于max_id的转发，默认为0。</param>
         /// <param name="count">单页返回的记录条数，默认为50。</param>
         /// <param name="page">返回结果的页码，默认为1。</param>
-        public ResponseObj Statuses_Repost_Timeline(long id, long? since_id, long? max_id, int? count, int? page)
+        public ResponseObj Statuses_Repost_Timeline(long id, long? since_id = null, long? max_id = null, int? count = null, int? page = null)
         {
             string requestUrl = CreateRequestUrl(WellaBex.Web.Weibo.Sina.Properties.Resources.url_statuses_repost_timeline);
             // id is always sent, even when it is 0.
@@ -358,7 +359,7 @@ namespace WellaBex.Web.Weibo.Sina
         /// <param name="count">单页返回的记录条数，默认为50。</param>
         /// <param name="page">返回结果的页码，默认为1。</param>
         ///<return>微博图文列表</return>
-        public ResponseObj Statuses_Mentions(long? since_id, long? max_id, int? count, int? page)
+        public ResponseObj Statuses_Mentions(long? since_id = null, long? max_id = null, int? count = null, int? page = null)
         {
             string requestUrl = CreateRequestUrl(WellaBex.Web.Weibo.Sina.Properties.Resources.url_statuses_mentions);
             if (since_id != null) requestUrl = AppendQuery(requestUrl, "since_id", since_id.Value.ToString());
@@ -475,7 +476,7 @@ namespace WellaBex.Web.Weibo.Sina
         /// <param name="status">添加的转发文本，默认为空，必须做URLencode，内容不超过140个汉字。</param>
         /// <param name="is_comment">是否在转发的同时发表评论，0：否、1：评论给当前微博、2：评论给原微博、3：都评论，默认为0 。</param>
         /// <returns>响应对象</returns>
-        public ResponseObj Statuses_Repost(long id,string status, int? is_comment)
+        public ResponseObj Statuses_Repost(long id,string status, int? is_comment = null)
         {
             string requestUrl = CreateRequestUrl(WellaBex.Web.Weibo.Sina.Properties.Resources.url_statuses_repost);
             requestUrl = AppendQuery(requestUrl, "id", id.ToString());
@@ -495,7 +496,7 @@ namespace WellaBex.Web.Weibo.Sina
         /// <param name="longArg">经度，有效范围：-180.0到+180.0，+表示东经，默认为0.0。</param>
         /// <param name="annotations">元数据，主要是为了方便第三方应用记录一些适合于自己使用的信息，每条微博可以包含一个或者多个元数据，必须以json字串的形式提交，字串长度不超过512个字符，具体内容可以自定。</param>
         /// <returns>响应对象</returns>
-        public ResponseObj Statuses_Update(string status,int? in_reply_to_status_id,float? lat,float? longArg, string annotations)
+        public ResponseObj Statuses_Update(string status,int? in_reply_to_status_id = null,float? lat = null,float? longArg = null, string annotations = null)
         {
             // status is required, and Checker throws before any URL is built.
             WellaBex.Checker.Parameter(!string.IsNullOrWhiteSpace(status), "status can not be empty or null");
@@ -633,7 +634,7 @@ namespace WellaBex.Web.Weibo.Sina
         /// </summary>
         /// <param name="target_id">		需要查询的目标用户ID。</param>
         /// <param name="source_id">需要查询的源用户ID。</param>
-        public ResponseObj Friendships_Show(long target_id, long? source_id)
+        public ResponseObj Friendships_Show(long target_id, long? source_id = null)
         {
             string requestUrl = CreateRequestUrl(WellaBex.Web.Weibo.Sina.Properties.Resources.url_friendships_show);
             requestUrl = AppendQuery(requestUrl, "target_id", target_id.ToString());
@@ -677,7 +678,7 @@ namespace WellaBex.Web.Weibo.Sina
         /// <param name="isBase62">是否base62编码，0：否、1：是，默认为0.</param>
         /// <param name="is_batch">是否使用批量模式，0：否、1：是，默认为0。</param>
         /// <returns>响应对象</returns>
-        public ResponseObj Queryid(string mid, int type, int? inbox, bool? isBase62, bool? is_batch)
+        public ResponseObj Queryid(string mid, int type, int? inbox, bool? isBase62, bool? is_batch = null)
         {
             WellaBex.Checker.Parameter(!string.IsNullOrWhiteSpace(mid), "mid can not be empty or null");
             string requestUrl = CreateRequestUrl(WellaBex.Web.Weibo.Sina.Properties.Resources.url_queryid);

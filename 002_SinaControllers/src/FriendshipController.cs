@@ -3,10 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.Mvc;
 using WellaBex.Web;
-using WellaBex.Web.Hosting;
-using WellaBex.Web.Caching.Memory;
 using WellaBex.Web.Weibo.Sina;
-using WellaBex.Web.Weibo.Models.Sina;
 
 namespace Sina.Controllers
 {

@@ -81,7 +81,7 @@ namespace Sina.Controllers
             if (ViewBag.UserId != null)
             {
                 // The user id is passed through as is, not parsed, and the result is XML text.
-                ViewBag.Text = SinaApi.Xml.Followers_Ids(ViewBag.UserId, null, null).Text;
+                ViewBag.Text = SinaApi.Xml.Friends_Ids(ViewBag.UserId, null, null).Text;
             }
             return View();
         }
