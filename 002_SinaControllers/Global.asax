@@ -1,0 +1,1 @@
+<%@ Application Inherits="Sina.MvcApplication" Language="C#" %>
