@@ -57,8 +57,10 @@ namespace Sina.Tests
         }
 
         [Fact]
-        public void StatusesUpdate_RefusesABlankStatus()
+        public void StatusesUpdate_RepliesToALongIdAndRefusesABlankStatus()
         {
+            JObject reply = JObject.Parse(SignedIn(5).Statuses_Update("Agreed", 3501756485200075).Text);
+            Assert.Equal(3501756485200075, (long)reply["in_reply_to_status_id"]);
             var e = Assert.Throws<ArgumentException>(() => Api().Statuses_Update(" "));
             Assert.Equal("status can not be empty or null", e.Message);
         }

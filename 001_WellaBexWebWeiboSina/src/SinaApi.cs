@@ -496,7 +496,7 @@ namespace WellaBex.Web.Weibo.Sina
         /// <param name="longArg">经度，有效范围：-180.0到+180.0，+表示东经，默认为0.0。</param>
         /// <param name="annotations">元数据，主要是为了方便第三方应用记录一些适合于自己使用的信息，每条微博可以包含一个或者多个元数据，必须以json字串的形式提交，字串长度不超过512个字符，具体内容可以自定。</param>
         /// <returns>响应对象</returns>
-        public ResponseObj Statuses_Update(string status,int? in_reply_to_status_id = null,float? lat = null,float? longArg = null, string annotations = null)
+        public ResponseObj Statuses_Update(string status,long? in_reply_to_status_id = null,float? lat = null,float? longArg = null, string annotations = null)
         {
             // status is required, and Checker throws before any URL is built.
             WellaBex.Checker.Parameter(!string.IsNullOrWhiteSpace(status), "status can not be empty or null");
