@@ -18,15 +18,15 @@ namespace Sina.Controllers
         /// <returns></returns>
         public ActionResult Index(string returnUrl)
         {
-            string screenName;
+            string userId;
 
             // A blank or non-local returnUrl falls back to the site root, so the redirect never
             // leaves this site.
             if (string.IsNullOrWhiteSpace(returnUrl) || !Url.IsLocalUrl(returnUrl))
                 returnUrl = "~/";
 
-            if (SinaApi.Xml.SaveAccessToken(Request["oauth_verifier"], out screenName))
-                Session["weibo_uid"] = screenName;
+            if (SinaApi.Xml.SaveAccessToken(Request["oauth_verifier"], out userId))
+                Session["weibo_uid"] = userId;
 
             return Redirect(returnUrl);
         }
