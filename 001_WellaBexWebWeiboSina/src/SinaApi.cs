@@ -215,8 +215,7 @@ namespace WellaBex.Web.Weibo.Sina
             if (!string.IsNullOrWhiteSpace(language)) requestUrl = AppendQuery(requestUrl, "language", language);
             // Emotions, Public_Timeline and Queryid pass false as the second argument of HttpGet,
             // unlike the other reads in this class.
-            ResponseObj response = HttpGet(requestUrl, false);
-            return response;
+            return HttpGet(requestUrl, false);
         }
 
         /// <summary>
@@ -230,8 +229,7 @@ namespace WellaBex.Web.Weibo.Sina
             if (count != null) requestUrl = AppendQuery(requestUrl, "count", count.Value.ToString());
             // The flag is sent as 1 or 0, and null leaves base_app out.
             if (base_app != null) requestUrl = AppendQuery(requestUrl, "base_app", base_app.Value ? "1" : "0");
-            ResponseObj response = HttpGet(requestUrl, false);
-            return response;
+            return HttpGet(requestUrl, false);
         }
 
         /// <summary>
@@ -263,8 +261,7 @@ namespace WellaBex.Web.Weibo.Sina
             if (max_id != null) requestUrl = AppendQuery(requestUrl, "max_id", max_id.Value.ToString());
             if (count != null) requestUrl = AppendQuery(requestUrl, "count", count.Value.ToString());
             if (page != null) requestUrl = AppendQuery(requestUrl, "page", page.Value.ToString());
-            ResponseObj responseObj = HttpGet(requestUrl);
-            return responseObj;
+            return HttpGet(requestUrl);
         }
 
         /// <summary>
@@ -281,8 +278,7 @@ namespace WellaBex.Web.Weibo.Sina
             if (max_id != null) requestUrl = AppendQuery(requestUrl, "max_id", max_id.Value.ToString());
             if (count != null) requestUrl = AppendQuery(requestUrl, "count", count.Value.ToString());
             if (page != null) requestUrl = AppendQuery(requestUrl, "page", page.Value.ToString());
-            ResponseObj responseObj = HttpGet(requestUrl);
-            return responseObj;
+            return HttpGet(requestUrl);
         }
 
 
@@ -300,8 +296,7 @@ namespace WellaBex.Web.Weibo.Sina
             if (max_id != null) requestUrl = AppendQuery(requestUrl, "max_id", max_id.Value.ToString());
             if (count != null) requestUrl = AppendQuery(requestUrl, "count", count.Value.ToString());
             if (page != null) requestUrl = AppendQuery(requestUrl, "page", page.Value.ToString());
-            ResponseObj responseObj = HttpGet(requestUrl);
-            return responseObj;
+            return HttpGet(requestUrl);
         }
 
         #endregion
@@ -324,8 +319,7 @@ namespace WellaBex.Web.Weibo.Sina
             if (max_id != null) requestUrl = AppendQuery(requestUrl, "max_id", max_id.Value.ToString());
             if (count != null) requestUrl = AppendQuery(requestUrl, "count", count.Value.ToString());
             if (page != null) requestUrl = AppendQuery(requestUrl, "page", page.Value.ToString());
-            ResponseObj responseObj = HttpGet(requestUrl);
-            return responseObj;
+            return HttpGet(requestUrl);
         }
         /// <summary>
         /// 获取当前登录用户转发的微博列表。
@@ -344,8 +338,7 @@ namespace WellaBex.Web.Weibo.Sina
             if (max_id != null) requestUrl = AppendQuery(requestUrl, "max_id", max_id.Value.ToString());
             if (count != null) requestUrl = AppendQuery(requestUrl, "count", count.Value.ToString());
             if (page != null) requestUrl = AppendQuery(requestUrl, "page", page.Value.ToString());
-            ResponseObj responseObj = HttpGet(requestUrl);
-            return responseObj;
+            return HttpGet(requestUrl);
         }
         #endregion
 
@@ -366,8 +359,7 @@ namespace WellaBex.Web.Weibo.Sina
             if (max_id != null) requestUrl = AppendQuery(requestUrl, "max_id", max_id.Value.ToString());
             if (count != null) requestUrl = AppendQuery(requestUrl, "count", count.Value.ToString());
             if (page != null) requestUrl = AppendQuery(requestUrl, "page", page.Value.ToString());
-            ResponseObj responseObj = HttpGet(requestUrl);
-            return responseObj;
+            return HttpGet(requestUrl);
         }
 
         #endregion
@@ -386,8 +378,7 @@ namespace WellaBex.Web.Weibo.Sina
             string requestUrl = CreateRequestUrl(WellaBex.Web.Weibo.Sina.Properties.Resources.url_friends_ids, id);
             if (count != null) requestUrl = AppendQuery(requestUrl, "count", count.Value.ToString());
             if (cursor != null) requestUrl = AppendQuery(requestUrl, "cursor", cursor.Value.ToString());
-            ResponseObj responseObj = HttpGet(requestUrl);
-            return responseObj;
+            return HttpGet(requestUrl);
         }
 
         /// <summary>
@@ -403,8 +394,7 @@ namespace WellaBex.Web.Weibo.Sina
             string requestUrl = CreateRequestUrl(WellaBex.Web.Weibo.Sina.Properties.Resources.url_followers_ids, id);
             if (count != null) requestUrl = AppendQuery(requestUrl, "count", count.Value.ToString());
             if (cursor != null) requestUrl = AppendQuery(requestUrl, "cursor", cursor.Value.ToString());
-            ResponseObj responseObj = HttpGet(requestUrl);
-            return responseObj;
+            return HttpGet(requestUrl);
         }
         #endregion
 
@@ -421,8 +411,7 @@ namespace WellaBex.Web.Weibo.Sina
             string requestUrl = CreateRequestUrl(WellaBex.Web.Weibo.Sina.Properties.Resources.url_statuses_friends, id);
             if (count != null) requestUrl = AppendQuery(requestUrl, "count", count.Value.ToString());
             if (cursor != null) requestUrl = AppendQuery(requestUrl, "cursor", cursor.Value.ToString());
-            ResponseObj responseObj = HttpGet(requestUrl);
-            return responseObj;
+            return HttpGet(requestUrl);
         }
 
         /// <summary>
@@ -437,8 +426,7 @@ namespace WellaBex.Web.Weibo.Sina
             string requestUrl = CreateRequestUrl(WellaBex.Web.Weibo.Sina.Properties.Resources.url_statuses_followers, id);
             if (count != null) requestUrl = AppendQuery(requestUrl, "count", count.Value.ToString());
             if (cursor != null) requestUrl = AppendQuery(requestUrl, "cursor", cursor.Value.ToString());
-            ResponseObj responseObj = HttpGet(requestUrl);
-            return responseObj;
+            return HttpGet(requestUrl);
         }
         #endregion
 
@@ -465,8 +453,7 @@ namespace WellaBex.Web.Weibo.Sina
             // or 0.
             if (base_app != null) requestUrl = AppendQuery(requestUrl, "base_app", base_app.Value.ToString());
             if (feature != null) requestUrl = AppendQuery(requestUrl, "feature", feature.Value.ToString());
-            ResponseObj responseObj = HttpGet(requestUrl);
-            return responseObj;
+            return HttpGet(requestUrl);
         }
 
         /// <summary>
@@ -625,8 +612,7 @@ namespace WellaBex.Web.Weibo.Sina
             requestUrl = AppendQuery(requestUrl, "user_a", user_a.ToString());
             requestUrl = AppendQuery(requestUrl, "user_b", user_b.ToString());
 
-            ResponseObj responseObj = HttpGet(requestUrl);
-            return responseObj;
+            return HttpGet(requestUrl);
         }
 
         /// <summary>
@@ -689,8 +675,7 @@ namespace WellaBex.Web.Weibo.Sina
             // Both flags are sent as 1 or 0, and null leaves them out.
             if (isBase62 != null) requestUrl = AppendQuery(requestUrl, "isBase62", isBase62.Value ? "1" : "0");
             if (is_batch != null) requestUrl = AppendQuery(requestUrl, "is_batch", is_batch.Value ? "1" : "0");
-            ResponseObj responseObj = HttpGet(requestUrl,false);
-            return responseObj;
+            return HttpGet(requestUrl,false);
         }
         #endregion
     }
