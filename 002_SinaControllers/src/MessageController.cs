@@ -61,7 +61,7 @@ namespace Sina.Controllers
         {
             // Unlike the other posts, this lookup runs without checking ViewBag.UserId.
             ViewBag.Text = SinaApi.Json.GetMessageUrlFromMid(userId, mid);
-            string queryid = SinaApi.Json.Queryid("3z4efAo4lk",2,null,true).Text;
+            SinaApi.Json.Queryid("3z4efAo4lk",2,null,true);
             return View();
         }
     }
