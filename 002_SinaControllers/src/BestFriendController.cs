@@ -23,94 +23,90 @@ namespace Sina.Controllers
             // lists.
             if (ViewBag.UserId != null)
             {
-                var list = new List<string>();
+                var followers = new List<string>();
                 // Cursor -1 asks for the first page; paging stops once the returned next_cursor is
                 // zero or below.
                 int next_cursor = -1;
                 do
                 {
                     string text = SinaApi.Json.Statuses_Followers(ViewBag.UserId, Count, next_cursor).Text;
-                    var value2 = JsonConvert.DeserializeObject<JObject>(text);
-                    if (value2["next_cursor"] != null)
-                        next_cursor = int.Parse(value2["next_cursor"].ToString());
+                    var page = JsonConvert.DeserializeObject<JObject>(text);
+                    if (page["next_cursor"] != null)
+                        next_cursor = int.Parse(page["next_cursor"].ToString());
 
-                    foreach (var item in value2["users"])
+                    foreach (var item in page["users"])
                     {
-                        list.Add(item["id"].ToString() + "|" + item["name"].ToString());
+                        followers.Add(item["id"].ToString() + "|" + item["name"].ToString());
                     }
                 } while (next_cursor > 0);
                 // Two followers give, for example, "11|Ann;22|Bob"; no followers gives an empty
                 // string.
-                ViewBag.Followers = string.Join(";", list);
+                ViewBag.Followers = string.Join(";", followers);
 
-                var text2 = SinaApi.Json.Statuses_Mentions(null, null, Count).Text;
-                var value3 = JsonConvert.DeserializeObject<JArray>(text2);
-                var list2 = new List<string>();
+                var mentions = JsonConvert.DeserializeObject<JArray>(SinaApi.Json.Statuses_Mentions(null, null, Count).Text);
+                var mentioners = new List<string>();
                 // Entries are not deduplicated, so a person appears once per mention.
-                foreach (var item in value3)
+                foreach (var item in mentions)
                 {
-                    list2.Add(item["user"]["id"].ToString() + "|" + item["user"]["name"].ToString());
+                    mentioners.Add(item["user"]["id"].ToString() + "|" + item["user"]["name"].ToString());
                 }
-                ViewBag.Mentions = string.Join(";", list2);
+                ViewBag.Mentions = string.Join(";", mentioners);
 
-                var text3 = SinaApi.Json.Statuses_Comments_By_Me(null, null, Count).Text;
-                var value4 = JsonConvert.DeserializeObject<JArray>(text3);
-                var list3 = new List<string>();
-                foreach (var item in value4)
+                var commentsByMe = JsonConvert.DeserializeObject<JArray>(SinaApi.Json.Statuses_Comments_By_Me(null, null, Count).Text);
+                var commentedUsers = new List<string>();
+                foreach (var item in commentsByMe)
                 {
                     // A reply credits the author of the replied-to comment; otherwise the
                     // commented post's author is credited. Comments carrying neither are skipped.
                     if (item["reply_comment"] != null)
                     {
-                        var item2 = item["reply_comment"];
-                    list3.Add(item2["user"]["id"].ToString() + "|" + item2["user"]["name"].ToString());
+                        var replied = item["reply_comment"];
+                        commentedUsers.Add(replied["user"]["id"].ToString() + "|" + replied["user"]["name"].ToString());
                     }
                     else if (item["status"] != null)
                     {
-                        var item2 = item["status"];
-                        list3.Add(item2["user"]["id"].ToString() + "|" + item2["user"]["name"].ToString());
+                        var status = item["status"];
+                        commentedUsers.Add(status["user"]["id"].ToString() + "|" + status["user"]["name"].ToString());
                     }
                 }
-                ViewBag.CommentsByMe = string.Join(";", list3);
+                ViewBag.CommentsByMe = string.Join(";", commentedUsers);
 
-                var text4 = SinaApi.Json.Statuses_Comments_To_Me(null, null, Count).Text;
-                var value5 = JsonConvert.DeserializeObject<JArray>(text4);
-                var list4 = new List<string>();
-                foreach (var item in value5)
+                var commentsToMe = JsonConvert.DeserializeObject<JArray>(SinaApi.Json.Statuses_Comments_To_Me(null, null, Count).Text);
+                var commenters = new List<string>();
+                foreach (var item in commentsToMe)
                 {
-                    list4.Add(item["user"]["id"].ToString() + "|" + item["user"]["name"].ToString());
+                    commenters.Add(item["user"]["id"].ToString() + "|" + item["user"]["name"].ToString());
                 }
-                ViewBag.CommentsToMe = string.Join(";", list4);
+                ViewBag.CommentsToMe = string.Join(";", commenters);
 
-                string text5 = SinaApi.Json.Statuses_Repost_By_Me(long.Parse(ViewBag.UserId), null, null, Count, null).Text;
-                var value6 = JsonConvert.DeserializeObject<JArray>(text5);
-                var list5 = new List<string>();
-                foreach (var item in value6)
+                string repostsByMeText = SinaApi.Json.Statuses_Repost_By_Me(long.Parse(ViewBag.UserId), null, null, Count, null).Text;
+                var repostsByMe = JsonConvert.DeserializeObject<JArray>(repostsByMeText);
+                var repostedUsers = new List<string>();
+                foreach (var item in repostsByMe)
                 {
                     // Reposts without an embedded original post add no entry.
                     if (item["retweeted_status"] != null)
                     {
-                        var item2 = item["retweeted_status"];
-                    list5.Add(item2["user"]["id"].ToString() + "|" + item2["user"]["name"].ToString());
+                        var original = item["retweeted_status"];
+                        repostedUsers.Add(original["user"]["id"].ToString() + "|" + original["user"]["name"].ToString());
                     }
                 }
-                ViewBag.ReportByMe = string.Join(";", list5);
+                ViewBag.ReportByMe = string.Join(";", repostedUsers);
 
-                string text6 = SinaApi.Json.Statuses_User_Timeline(ViewBag.UserId, null, null, Count, null, null, 1).Text;
-                var value7 = JsonConvert.DeserializeObject<JArray>(text6);
-                var list6 = new List<string>();
-                foreach (var item in value7)
+                string ownStatusesText = SinaApi.Json.Statuses_User_Timeline(ViewBag.UserId, null, null, Count, null, null, 1).Text;
+                var ownStatuses = JsonConvert.DeserializeObject<JArray>(ownStatusesText);
+                var reposters = new List<string>();
+                foreach (var item in ownStatuses)
                 {
                     // One extra request per own post, so this list can cost up to 101 API calls
                     // per page load.
-                    var text7 = SinaApi.Json.Statuses_Repost_Timeline(item["id"].Value<long>(), count: Count).Text;
-                    var value8 = JsonConvert.DeserializeObject<JArray>(text7);
-                    foreach (var item2 in value8)
+                    var reposts = JsonConvert.DeserializeObject<JArray>(SinaApi.Json.Statuses_Repost_Timeline(item["id"].Value<long>(), count: Count).Text);
+                    foreach (var repost in reposts)
                     {
-                        list6.Add(item2["user"]["id"].ToString() + "|" + item2["user"]["name"].ToString());
+                        reposters.Add(repost["user"]["id"].ToString() + "|" + repost["user"]["name"].ToString());
                     }
                 }
-                ViewBag.ReportToMe = string.Join(";", list6);
+                ViewBag.ReportToMe = string.Join(";", reposters);
             }
             return View();
         }
